@@ -48,6 +48,13 @@ namespace TwitterAnalysis.Tests
 
     public class FeedTests : IClassFixture<FeedFixture>
     {
+        // Total, positive, negative, other, no review, mixed.
+        private static int[] Counts(AnalysisMain analysis)
+        {
+            return new int[] { analysis.GetNTotalReview(), analysis.GetNPositiveReview(), analysis.GetNNegativeReview(),
+                analysis.GetNOtherReview(), analysis.GetNNoReview(), analysis.GetNMixedReview() };
+        }
+
         [Fact]
         public void GetTweetsFetchesWholePagesOfEnglishPostsWithThePhrase()
         {
@@ -65,8 +72,7 @@ namespace TwitterAnalysis.Tests
         {
             AnalysisMain analysis = new AnalysisMain(DataTests.Data);
             Assert.Equal("Done", analysis.Analyse("Star Road", 100));
-            Assert.Equal(new int[] { 4, 1, 2, 1, 1, 1 }, new int[] { analysis.GetNTotalReview(), analysis.GetNPositiveReview(),
-                analysis.GetNNegativeReview(), analysis.GetNOtherReview(), analysis.GetNNoReview(), analysis.GetNMixedReview() });
+            Assert.Equal(new int[] { 4, 1, 2, 1, 1, 1 }, Counts(analysis));
             Assert.Equal("Loved Star Road, it was amazing", analysis.GetPositiveReview(0).Title);
             Assert.Equal("Star Road was awful and boring", analysis.GetNegativeReview(0).Title);
             Assert.Equal("Star Road had great effects but a weird plot", analysis.GetNegativeReview(1).Title);
@@ -78,8 +84,7 @@ namespace TwitterAnalysis.Tests
         {
             AnalysisMain analysis = new AnalysisMain(DataTests.Data + "-missing");
             Assert.Equal("Error", analysis.Analyse("Star Road", 100));
-            Assert.Equal(new int[] { 0, 0, 0, 0, 0, 0 }, new int[] { analysis.GetNTotalReview(), analysis.GetNPositiveReview(),
-                analysis.GetNNegativeReview(), analysis.GetNOtherReview(), analysis.GetNNoReview(), analysis.GetNMixedReview() });
+            Assert.Equal(new int[] { 0, 0, 0, 0, 0, 0 }, Counts(analysis));
         }
     }
 }
