@@ -11,20 +11,19 @@ namespace TwitterAnalysis
         static Hashtable lexHash;
 
         /// <summary>
-        /// The lexicon is static and loaded once per process. Later instances reuse it and ignore
-        /// their path.
+        /// The lexicon is static and loaded once per process, by the first instance that reads it
+        /// whole. Later instances reuse it and ignore their path.
         /// </summary>
         public NLPlib(string path)
         {
             if (lexHash != null)
                 return;
-            lexHash = new Hashtable();
-            Stream stream = File.Open(path+"\\lex\\lex.dat", FileMode.Open);
+            using (Stream stream = File.Open(path+"\\lex\\lex.dat", FileMode.Open))
+            {
+                BinaryFormatter bformatter = new BinaryFormatter();
 
-            BinaryFormatter bformatter = new BinaryFormatter();
-
-            lexHash = bformatter.Deserialize(stream) as Hashtable;
-            stream.Close();
+                lexHash = bformatter.Deserialize(stream) as Hashtable;
+            }
 
         }
 

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Collections;
 using System.IO;
+using System.Text.RegularExpressions;
 
 namespace TwitterAnalysis
 {
@@ -46,8 +47,8 @@ namespace TwitterAnalysis
             trimmedLine = trimmedLine.Replace("?", " QQQ. ");
             trimmedLine = ReplacePeopleAndGroup(trimmedLine);
             // This only matches after ReplacePeopleAndGroup has put XXX in place of a user name,
-            // so "rt @name" becomes a sentence break.
-            trimmedLine = trimmedLine.Replace("rt XXX", ".");
+            // so "rt @name" becomes a sentence break; a word that ends in "rt" is left whole.
+            trimmedLine = Regex.Replace(trimmedLine, @"\brt XXX", ".");
             // The keyword is lowered to match the lowered text. Any mention of the title becomes
             // MMM, which the scorers look for.
             trimmedLine = trimmedLine.Replace(keyword.ToLower(), "MMM");

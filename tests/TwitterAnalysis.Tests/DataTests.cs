@@ -8,6 +8,7 @@ using Xunit;
 namespace TwitterAnalysis.Tests
 {
     // Jobs 3 to 5 on the shipped data folder, joined as AnalysisMain joins them.
+    [Collection("Lexicon")]
     public class DataTests
     {
         public static readonly string Data = Path.GetFullPath(AppDomain.CurrentDomain.BaseDirectory + "/../../../../../data");
@@ -18,6 +19,9 @@ namespace TwitterAnalysis.Tests
             SentenceExtractor extractor = new SentenceExtractor(Data);
             Assert.Equal(new List<string> { "saw MMM with XXX and it was great ", "is it long QQQ " },
                 extractor.ParseSentence("Saw Iron Harbor #weekend w/ @sam & it was gr8. Is it long?", "Iron Harbor"));
+            // Only a retweet's "rt" before a user name breaks the sentence, not a word ending in "rt".
+            Assert.Equal(new List<string> { "a smart XXX pick ", "MMM rocks " },
+                extractor.ParseSentence("A smart @sam pick. RT @bob Iron Harbor rocks", "Iron Harbor"));
             Assert.Equal("at the XXX show", extractor.ReplacePeopleAndGroup("@ the @sam #tag  show"));
             Assert.Equal(new List<string> { "good really ", "bad ... ok " }, extractor.SeparateSentence("good ( really ) . bad ... ok"));
         }

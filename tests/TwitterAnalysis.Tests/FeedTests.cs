@@ -4,6 +4,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
 using TwitterAnalysis;
 using Xunit;
 
@@ -46,6 +47,7 @@ namespace TwitterAnalysis.Tests
         }
     }
 
+    [Collection("Lexicon")]
     public class FeedTests : IClassFixture<FeedFixture>
     {
         // Total, positive, negative, other, no review, mixed.
@@ -85,6 +87,17 @@ namespace TwitterAnalysis.Tests
             AnalysisMain analysis = new AnalysisMain(DataTests.Data + "-missing");
             Assert.Equal("Error", analysis.Analyse("Star Road", 100));
             Assert.Equal(new int[] { 0, 0, 0, 0, 0, 0 }, Counts(analysis));
+
+            // A first lexicon that fails to load is tried again, not kept empty for later runs.
+            string noLexicon = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+            Directory.CreateDirectory(Path.Combine(noLexicon, "lex"));
+            File.Copy(Path.Combine(DataTests.Data, "lex", "shorthand.txt"), Path.Combine(noLexicon, "lex", "shorthand.txt"));
+            typeof(NLPlib).GetField("lexHash", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+            Assert.Equal("Error", new AnalysisMain(noLexicon).Analyse("Star Road", 100));
+            Directory.Delete(noLexicon, true);
+            analysis = new AnalysisMain(DataTests.Data);
+            Assert.Equal("Done", analysis.Analyse("Star Road", 100));
+            Assert.Equal(new int[] { 4, 1, 2, 1, 1, 1 }, Counts(analysis));
         }
     }
 }
