@@ -23,8 +23,8 @@ namespace TwitterAnalysis
                 string url = "http://search.twitter.com/search.atom?rpp=100&page=" + i + "&q=";
                 url += encodedKeyword;
 
-                List<Tweet> curTween = GetTweetsPerPage(url, keyword);
-                result.AddRange(curTween);
+                List<Tweet> pageTweets = GetTweetsPerPage(url, keyword);
+                result.AddRange(pageTweets);
             }
             return result;
         }

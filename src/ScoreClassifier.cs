@@ -49,20 +49,20 @@ namespace TwitterAnalysis
             if(result.POSScore==0&&result.NEUScore==0&&result.NEGScore==0)
 				return 3;
 
-            double preFar = result.POSScore - result.NEGScore;
-            if (preFar >= 1)
+            double lead = result.POSScore - result.NEGScore;
+            if (lead >= 1)
             {
                 // A lead of 1 to 4 counts as mixed when any neutral score is present. For example,
                 // POS 5, NEG 2 and NEU 1 give a lead of 3, so the result is 4.
-                if (preFar <= 4 && result.NEUScore > 0)
+                if (lead <= 4 && result.NEUScore > 0)
                 {
                     return 4;
                 }
                 return 1;
             }
-            else if (preFar <= -1)
+            else if (lead <= -1)
             {
-                if (preFar >= -4 && result.NEUScore > 0)
+                if (lead >= -4 && result.NEUScore > 0)
                 {
                     return 4;
                 }

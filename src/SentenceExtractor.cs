@@ -124,11 +124,11 @@ namespace TwitterAnalysis
             List<string> result = new List<string>();
             string buf = "";
             string[] words = line.Split(' ');
-            WordType prewordType;
+            WordType wordType;
             for (int i = 0; i < words.Length; i++)
             {
-                prewordType = GetWordType(words[i]);
-                if (prewordType == WordType.SEP)
+                wordType = GetWordType(words[i]);
+                if (wordType == WordType.SEP)
                 {
                     if (buf != "")
                     {
@@ -136,7 +136,7 @@ namespace TwitterAnalysis
                         buf = "";
                     }
                 }
-                else if (prewordType == WordType.NONSEP)
+                else if (wordType == WordType.NONSEP)
                 {
                 }
                 else
