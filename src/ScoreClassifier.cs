@@ -90,7 +90,6 @@ namespace TwitterAnalysis
                 movieIndex=int.MaxValue;
 
             int loc=0;
-            Score savedScore=new Score();
             for (int i = movieIndex; i < sentences.Length && i <= movieIndex + far; i++)
             {
                 Score stemp = SentenceScore(sentences[i].Trim());
@@ -120,7 +119,6 @@ namespace TwitterAnalysis
                 }
                 loc++;
             }
-            int won=loc;
             // Padding fills the indices up to sentence f, so each line has the same 3*(f+1)
             // features.
             while(loc<=f)
@@ -129,7 +127,6 @@ namespace TwitterAnalysis
                 result += " " + (loc * 3 + 2) + ":0";
                 result += " " + (loc * 3 + 3) + ":0";
                 loc++;
-                won++;
             }
             return result;
         }
@@ -149,7 +146,6 @@ namespace TwitterAnalysis
                 movieIndex = int.MaxValue;
 
             int loc = 0;
-            Score savedScore = new Score();
             for (int i = movieIndex; i < sentences.Length && i <= movieIndex + far; i++)
             {
                 Score stemp = SentenceScore(sentences[i].Trim());
@@ -179,14 +175,12 @@ namespace TwitterAnalysis
                 }
                 loc++;
             }
-            int won = loc;
             while (loc <= f)
             {
                 result += " " + (loc * 3 + 1) + ":0";
                 result += " " + (loc * 3 + 2) + ":0";
                 result += " " + (loc * 3 + 3) + ":0";
                 loc++;
-                won++;
             }
             return result;
         }
